@@ -187,7 +187,7 @@ namespace MTG_Toolbox_2._0.Views
 
                         string set = editionTd.InnerText;
 
-                        MagicCard card = new MagicCard(name, cost, type);
+                        MagicCard card = new MagicCard(name, type, cost);
 
                         card.Edition = set;
                         card.Rarity = rarity;
