@@ -45,9 +45,11 @@ namespace MTG_Toolbox_2._0.Tests
             vm.SaveDecklist();
 
             vm.RenameDeck(goblins, "Red Goblins");
-            vm.DeleteDeck(elves);
             vm.GetDecklist();
+            Assert.Equal(new[] { "Red Goblins", "Elves" }, vm.Decklist.Select(d => d.Name));
 
+            vm.DeleteDeck(vm.Decklist[1]);
+            vm.GetDecklist();
             Assert.Equal(new[] { "Red Goblins" }, vm.Decklist.Select(d => d.Name));
         }
 
