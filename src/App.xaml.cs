@@ -17,9 +17,9 @@ namespace MTG_Toolbox_2._0
         /// </summary>
         private void Application_Startup(object sender, StartupEventArgs e)
         {
-            PhoneApplicationFrame RootFrame = new PhoneApplicationFrame();
-            RootFrame.Navigate(new Uri("/MainPage.xaml", UriKind.Relative));
-            RootFrame.Show();
+            PhoneApplicationFrame rootFrame = new PhoneApplicationFrame();
+            rootFrame.Navigate(new Uri("/MainPage.xaml", UriKind.Relative));
+            rootFrame.Show();
         }
     }
 }
