@@ -138,9 +138,8 @@ namespace MTG_Toolbox_2._0.Views
                 if (addMode)
                 {
                     int NoCards;
-                    // A non-number is rejected before anything changes. Zero or negative numbers
-                    // still pass; for example -2 on a card with 3 copies leaves 1.
-                    if (!Int32.TryParse(NoCardsInput.Text, out NoCards))
+                    // A non-number, zero or a negative number is rejected before anything changes.
+                    if (!Int32.TryParse(NoCardsInput.Text, out NoCards) || NoCards < 1)
                     {
                         MessageBox.Show("Please fill in a valid number of cards.");
                         return;
@@ -176,7 +175,7 @@ namespace MTG_Toolbox_2._0.Views
 
                 //navigate to the next view
 
-                NavigationService.Navigate(new Uri("/Views/DetailedDeckView.xaml?deckName=" + deckClicked.Name, UriKind.Relative));
+                NavigationService.Navigate(new Uri("/Views/DetailedDeckView.xaml?deckName=" + Uri.EscapeDataString(deckClicked.Name), UriKind.Relative));
             } 
         }
 

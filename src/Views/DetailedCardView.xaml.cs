@@ -76,8 +76,8 @@ namespace MTG_Toolbox_2._0.Views
         {
             try {
                 WebRequest request = (WebRequest)result.AsyncState;
-                var response = request.EndGetResponse(result);
-                var reader = new StreamReader(response.GetResponseStream());
+                using var response = request.EndGetResponse(result);
+                using var reader = new StreamReader(response.GetResponseStream());
                 string dataString = reader.ReadToEnd();
 
                 reader.Close();
@@ -139,8 +139,8 @@ namespace MTG_Toolbox_2._0.Views
          * **/
         private void AddToDeckButton_Click(object sender, RoutedEventArgs e)
         {
-            NavigationService.Navigate(new Uri("/Views/DeckListOverView.xaml?cardURL=" + currentCard.DetailURL + "&cardName=" + currentCard.Name
-                + "&cardType=" + currentCard.Type + "&cardCost=" + currentCard.Cost + "&cardRarity=" + currentCard.Rarity, UriKind.Relative));
+            NavigationService.Navigate(new Uri("/Views/DeckListOverView.xaml?cardURL=" + Uri.EscapeDataString(currentCard.DetailURL) + "&cardName=" + Uri.EscapeDataString(currentCard.Name)
+                + "&cardType=" + Uri.EscapeDataString(currentCard.Type) + "&cardCost=" + Uri.EscapeDataString(currentCard.Cost) + "&cardRarity=" + Uri.EscapeDataString(currentCard.Rarity ?? ""), UriKind.Relative));
         }
     }
 }

@@ -175,10 +175,10 @@ namespace MTG_Toolbox_2._0.Views
             
             if (cardClicked != null)
             {
-                // The values are joined into the query string as they are, so the detail page
-                // reads each one back by its key.
-                NavigationService.Navigate(new Uri("/Views/DetailedCardView.xaml?cardURL=" + cardClicked.DetailURL
-                    + "&cardName=" + cardClicked.Name + "&cardCost=" + cardClicked.Cost + "&cardType=" + cardClicked.Type + "&cardRarity=" + cardClicked.Rarity , UriKind.Relative));
+                // Each value is escaped, so the detail page reads each one back whole by its key; a
+                // card found as the only result has no rarity.
+                NavigationService.Navigate(new Uri("/Views/DetailedCardView.xaml?cardURL=" + Uri.EscapeDataString(cardClicked.DetailURL)
+                    + "&cardName=" + Uri.EscapeDataString(cardClicked.Name) + "&cardCost=" + Uri.EscapeDataString(cardClicked.Cost) + "&cardType=" + Uri.EscapeDataString(cardClicked.Type) + "&cardRarity=" + Uri.EscapeDataString(cardClicked.Rarity ?? "") , UriKind.Relative));
             } 
         }
         #endregion

@@ -81,17 +81,12 @@ namespace MTG_Toolbox_2._0.Views
             }
 
 
-            // The same collection is reused across searches, so clearing it also empties any list
-            // box still bound to it.
-            if (displayList == null) {
-                displayList = new ObservableCollection<MagicCard>();
-            }
+            // Each search fills a collection of its own, so an earlier search still under way
+            // can't add its cards to this one.
+            displayList = new ObservableCollection<MagicCard>();
 
-            displayList.Clear();
-
-            // The card name is appended without URL encoding, so spaces or symbols go into the
-            // query string as typed.
-            WebRequest request = WebRequest.Create("http://magiccards.info/query?q=l%3Aen+" + cardName + "&v=olist");
+            // The card name is escaped, so symbols such as & + # stay part of the searched name.
+            WebRequest request = WebRequest.Create("http://magiccards.info/query?q=l%3Aen+" + Uri.EscapeDataString(cardName) + "&v=olist");
             request.UseDefaultCredentials = true;
 
             request.Method = "GET";
@@ -118,10 +113,10 @@ namespace MTG_Toolbox_2._0.Views
                 RequestState myRequestState = (RequestState)result.AsyncState;
                 WebRequest myHttpWebRequest = myRequestState.Request;
                 // EndGetResponse throws on network or HTTP failure; the catch below turns any such
-                // exception into a message box.
-                var response = myHttpWebRequest.EndGetResponse(result) as HttpWebResponse;
-                var stream = response.GetResponseStream();
-                var reader = new StreamReader(stream);
+                // exception into a message box. The using declarations close all three also then.
+                using var response = myHttpWebRequest.EndGetResponse(result) as HttpWebResponse;
+                using var stream = response.GetResponseStream();
+                using var reader = new StreamReader(stream);
                 string dataString = reader.ReadToEnd();
 
                 // The whole body is already read into dataString, so closing the response and
@@ -129,6 +124,9 @@ namespace MTG_Toolbox_2._0.Views
                 response.Close();
                 stream.Close();
                 reader.Close();
+
+                // The answer to an earlier search is dropped once a newer search has started.
+                if (myRequestState.cardList != displayList) return;
 
                 // Both calls go on the dispatcher queue in this order, so the list is parsed
                 // before UpdateUi checks its count.
@@ -215,7 +213,13 @@ namespace MTG_Toolbox_2._0.Views
                 // Navigation happens only if all four fields were found; otherwise UpdateUi later
                 // shows the no-results entry.
                 if (url != "" && nameDetails != "" && typeDetails != "" && costDetails != "") {
-                    NavigationService.Navigate(new Uri("/Views/DetailedCardView.xaml?cardURL=" + url + "&cardName=" + nameDetails + "&cardType=" + typeDetails + "&cardCost=" + costDetails, UriKind.Relative));
+                    // The card is listed too, so the list shows it when the user comes back.
+                    MagicCard card = new MagicCard(nameDetails, typeDetails, costDetails);
+                    card.Rarity = "";
+                    card.DetailURL = url;
+                    cardList.Add(card);
+                    NavigationService.Navigate(new Uri("/Views/DetailedCardView.xaml?cardURL=" + Uri.EscapeDataString(url) + "&cardName=" + Uri.EscapeDataString(nameDetails)
+                        + "&cardType=" + Uri.EscapeDataString(typeDetails) + "&cardCost=" + Uri.EscapeDataString(costDetails), UriKind.Relative));
                 }
             }
 
@@ -233,10 +237,9 @@ namespace MTG_Toolbox_2._0.Views
                 var typeNode = htmldoc.DocumentNode.Descendants("p").Where(x => x.GetAttributeValue("class", "") == "ctext").First().ParentNode.ParentNode;
                 var pNode = typeNode.Descendants("p").First();
                 string typedata = pNode.InnerText;
-                // Takes the text from the first line break to the end of that line, so the
-                // returned value still starts with the newline.
+                // Takes the text after the first line break to the end of that line.
                 Match match = Regex.Match(typedata, @"\n(.+)");
-                string manaCost = match.Value;
+                string manaCost = match.Groups[1].Value;
                 return manaCost;
             }
             catch
@@ -369,9 +372,9 @@ namespace MTG_Toolbox_2._0.Views
 
             if (card != null)
             {
-                // Fields are concatenated without encoding into the query string, so a value
-                // containing & or = changes how the detail page reads it.
-                NavigationService.Navigate(new Uri("/Views/DetailedCardView.xaml?cardURL=" + card.DetailURL + "&cardName=" + card.Name + "&cardCost=" + card.Cost + "&cardType=" + card.Type + "&cardRarity=" + card.Rarity, UriKind.Relative)); 
+                // Each value is escaped, so a value containing & or = reaches the detail page whole.
+                NavigationService.Navigate(new Uri("/Views/DetailedCardView.xaml?cardURL=" + Uri.EscapeDataString(card.DetailURL) + "&cardName=" + Uri.EscapeDataString(card.Name)
+                    + "&cardCost=" + Uri.EscapeDataString(card.Cost) + "&cardType=" + Uri.EscapeDataString(card.Type) + "&cardRarity=" + Uri.EscapeDataString(card.Rarity), UriKind.Relative)); 
             }
         }
 
