@@ -80,9 +80,6 @@ namespace MTG_Toolbox_2._0.Views
                 using var reader = new StreamReader(response.GetResponseStream());
                 string dataString = reader.ReadToEnd();
 
-                reader.Close();
-                response.Close();
-
                 Dispatcher.BeginInvoke(ParseHTMLDetailsDelegate, dataString);
             } catch {
                 Dispatcher.BeginInvoke(() => {

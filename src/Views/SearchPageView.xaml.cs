@@ -113,17 +113,12 @@ namespace MTG_Toolbox_2._0.Views
                 RequestState myRequestState = (RequestState)result.AsyncState;
                 WebRequest myHttpWebRequest = myRequestState.Request;
                 // EndGetResponse throws on network or HTTP failure; the catch below turns any such
-                // exception into a message box. The using declarations close all three also then.
+                // exception into a message box. The using declarations close all three, also when
+                // reading throws.
                 using var response = myHttpWebRequest.EndGetResponse(result) as HttpWebResponse;
                 using var stream = response.GetResponseStream();
                 using var reader = new StreamReader(stream);
                 string dataString = reader.ReadToEnd();
-
-                // The whole body is already read into dataString, so closing the response and
-                // stream before the reader loses nothing.
-                response.Close();
-                stream.Close();
-                reader.Close();
 
                 // The answer to an earlier search is dropped once a newer search has started.
                 if (myRequestState.cardList != displayList) return;
