@@ -161,12 +161,12 @@ namespace MTG_Toolbox_2._0.Views
                     try {
                         var link = tr.Descendants("a").First();
                         string name = link.InnerHtml;
-                        string edition = link.GetAttributeValue("href", "");
+                        string detailUrl = link.GetAttributeValue("href", "");
 
                         // Cell positions are fixed: 1 cost, 2 type, 3 rarity, 5 set name; cell 4
                         // is not read.
-                        var cardData = tr.Descendants("td").ElementAt(1);
-                        string cost = cardData.InnerHtml;
+                        var costTd = tr.Descendants("td").ElementAt(1);
+                        string cost = costTd.InnerHtml;
 
                         var typedata = tr.Descendants("td").ElementAt(2);
                         string type = typedata.InnerHtml;
@@ -186,7 +186,7 @@ namespace MTG_Toolbox_2._0.Views
                         card.Rarity = rarity;
                         // The link href is stored as DetailURL and later passed to the detail
                         // page.
-                        card.DetailURL = edition;
+                        card.DetailURL = detailUrl;
 
                         cardList.Add(card);
                     } catch {
@@ -362,8 +362,8 @@ namespace MTG_Toolbox_2._0.Views
             
             // The handler assumes the event came from a Button; any other source makes this cast
             // throw.
-            Button panel = (Button)e.OriginalSource;
-            MagicCard card = panel.DataContext as MagicCard;
+            Button b = (Button)e.OriginalSource;
+            MagicCard card = b.DataContext as MagicCard;
 
             if (card != null)
             {
