@@ -96,7 +96,7 @@ namespace MTG_Toolbox_2._0.Views
             // existed when the search started.
             RequestState reqState = new RequestState(request, obj, request.RequestUri.AbsoluteUri, displayList, CardListBox);
 
-            IAsyncResult res = request.BeginGetResponse(new AsyncCallback(CardSearchCallback), reqState);
+            request.BeginGetResponse(new AsyncCallback(CardSearchCallback), reqState);
 
             progressBar.IsEnabled = true;
             progressBar.Visibility = Visibility.Visible;
