@@ -58,8 +58,8 @@ namespace MTG_Toolbox_2._0.Views
             #region navigation
 
             #region string parsing
-            String queryCardURl;
-            NavigationContext.QueryString.TryGetValue("cardURL", out queryCardURl);
+            String queryCardURL;
+            NavigationContext.QueryString.TryGetValue("cardURL", out queryCardURL);
 
             String queryCardName;
             NavigationContext.QueryString.TryGetValue("cardName", out queryCardName);
@@ -89,14 +89,14 @@ namespace MTG_Toolbox_2._0.Views
             }
 
             // data that is passed from the cardview is possible
-            if (queryCardURl != null && queryCardName != null)
+            if (queryCardURL != null && queryCardName != null)
             {
                 addMode = true;
 
                 // Only name, type and cost go to the constructor; Count starts at 0, so adding N
                 // copies later gives exactly N.
                 currentCard = new MagicCard(queryCardName, queryCardType, queryCardCost);
-                currentCard.DetailURL = queryCardURl;
+                currentCard.DetailURL = queryCardURL;
                 currentCard.Rarity = queryCardRarity; 
                 // The top margin of 78 makes room for the number-of-cards row above the deck list.
                 DeckListBox.Margin = new Thickness(0, 78, 0, 75);
